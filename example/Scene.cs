@@ -23,8 +23,8 @@ public static class Scene
 		camera.AddComponent<Camera>();
 		camera.AddComponent<BlackOut>().blackOutMat = new Material { name = "blackout" };
 
-		GameObject sea = Make("sea", new Vector3(0, -1, 0));
-		Box(Make("island", new Vector3(0, -5, 0)), new Vector3(20, 10, 20));
+		GameObject sea = Make("sea", new Vector3(0, -10, 0));
+		Box(Make("island", new Vector3(0, -10, 0)), new Vector3(20, 20, 20));
 		Box(Make("rock", new Vector3(4, 0.5f, 4)), new Vector3(2, 1, 2));
 
 		Material obj_mat = new Material { name = "obj_mat" }, outline_mat = new Material { name = "outline_mat" };
@@ -35,7 +35,7 @@ public static class Scene
 		Thing("crate", new Vector3(-6, 0.4f, 1.2f), draggable, obj_mat);
 		Thing("plank", new Vector3(-4.8f, 0.4f, 0.8f), draggable, obj_mat);
 		Thing("barrel", new Vector3(9, 0.4f, -3), draggable, obj_mat);
-		Thing("driftwood", new Vector3(0, -1, -13), draggable, obj_mat);
+		Thing("driftwood", new Vector3(0, -10, -13), draggable, obj_mat);
 
 		// The waves start at the island's right edge.
 		GameObject wave = Make("wave", Vector3.zero);

@@ -55,4 +55,9 @@ public abstract class SceneTest
 	{
 		t.position = new Vector3(t.position.x, y, t.position.z);
 	}
+
+	protected static void SetX(Transform t, float x)
+	{
+		t.position = new Vector3(x, t.position.y, t.position.z);
+	}
 }

@@ -37,7 +37,7 @@ namespace UnityEngine
 		static GameObject Copy(GameObject g)
 		{
 			GameObject copy = new GameObject(g.name, g.transform.GetType()) { layer = g.layer };
-			copy.activeSelf = g.activeSelf;
+			copy.SetActive(g.activeSelf);
 			copy.transform.localPosition = g.transform.localPosition;
 			copy.transform.localRotation = g.transform.localRotation;
 			foreach (Component c in g.components.Where(c => !(c is Transform))) {
@@ -54,7 +54,7 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool activeSelf = true;
+		public bool activeSelf { get; private set; } = true;
 		public int layer;
 		public Transform transform { get; }
 

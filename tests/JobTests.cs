@@ -29,7 +29,7 @@ public class JobTests : SceneTest
 		Assert.Equal(1, Duck(0).transform.Find("mesh").forward.x, 1);
 		float hand = Duck(0).transform.Find("hand1").position.y;
 		Run(30, "F");
-		Assert.Equal(hand + 0.5f, Duck(0).transform.Find("hand1").position.y, 1);
+		Assert.Equal(hand + 0.5f, Duck(0).transform.Find("hand1").position.y, 0.1);
 		Run(10, "Space");
 		Assert.True(Duck(0).transform.position.y > 0.5f);
 	}

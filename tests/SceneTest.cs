@@ -17,6 +17,14 @@ public abstract class SceneTest
 
 	protected SceneTest()
 	{
+		Fresh();
+		Console.SetOut(output);
+		Program.Start();
+	}
+
+	// Every static of the game, the stand-ins and the start as a new process has it.
+	protected static void Fresh()
+	{
 		foreach (Type type in new[] { typeof(GameFlow), typeof(Engine), typeof(Program) }.SelectMany(t => t.Assembly.GetTypes()))
 			if (!type.IsGenericTypeDefinition && !type.IsDefined(typeof(CompilerGeneratedAttribute))) {
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
@@ -24,13 +32,12 @@ public abstract class SceneTest
 				if (type.TypeInitializer != null) {
 					// Reflection runs a static constructor only once, so it is called from new code.
 					DynamicMethod init = new DynamicMethod("init", null, Type.EmptyTypes, type.Module, true);
-					init.GetILGenerator().Emit(OpCodes.Call, type.TypeInitializer);
-					init.GetILGenerator().Emit(OpCodes.Ret);
+					ILGenerator il = init.GetILGenerator();
+					il.Emit(OpCodes.Call, type.TypeInitializer);
+					il.Emit(OpCodes.Ret);
 					init.Invoke(null, null);
 				}
 			}
-		Console.SetOut(output);
-		Program.Start();
 	}
 
 	// Frames as the start runs them on an input line.

@@ -56,6 +56,7 @@ namespace InControl
 
 			if (platform != UnityEngine.RuntimePlatform.XboxOne)
 			{
+				errors.Add("XboxOneInputDeviceManager only works on Xbox One, not on " + platform + ".");
 				return false;
 			}
 

@@ -19,7 +19,9 @@ namespace InControl
 		public static void Setup()
 		{
 			if (isSetup)
+			{
 				return;
+			}
 			isSetup = true;
 			XboxOneInputDeviceManager.Enable();
 		}
@@ -27,10 +29,14 @@ namespace InControl
 		public static void Update()
 		{
 			updateTick++;
-			foreach (InputDeviceManager manager in managers)
+			foreach (var manager in managers)
+			{
 				manager.Update(updateTick, UnityEngine.Time.deltaTime);
-			foreach (InputDevice device in Devices)
+			}
+			foreach (var device in Devices)
+			{
 				device.Update(updateTick, UnityEngine.Time.deltaTime);
+			}
 		}
 
 		public static void AddDeviceManager<T>() where T : InputDeviceManager, new()

@@ -222,10 +222,11 @@ public class GameFlow : MonoBehaviour
 	{
 		if (game_state == GameState.SCORE)
 		{
-			//turn off scorescreen labels
+			//turn off scorescreen labels (after a reload, the old scene's labels are gone)
 			for (int i = 0; i < 4; ++i)
 			{
-				score_header[i].gameObject.SetActive(false);
+				if (score_header[i])
+					score_header[i].gameObject.SetActive(false);
 			}
 		}
 
@@ -328,11 +329,15 @@ public class GameFlow : MonoBehaviour
 	{
 		//we're going to spread from the average position of all players
 		Vector3 p = new Vector3(0, 0, 0); //position of alive players only - if empty, we'll default to p2
-		// Averaged over all four slots, not just the filled ones.
+		// Averaged over the filled slots.
 		Vector3 p2 = new Vector3(0, 0, 0); //position of all players in game (even dead ones)
 		int num_in_game = 0;
+		int num_filled = 0;
 		for (int i = 0; i < builders.Length; ++i)
 		{
+			if (!builders[i])
+				continue;
+			++num_filled;
 			p2 += builders[i].transform.position;
 			if (!builders[i].IsInGame())
 				continue;
@@ -341,14 +346,14 @@ public class GameFlow : MonoBehaviour
 		}
 		// Gives NaN when no one is in game, but p2 replaces p in that case.
 		p /= num_in_game;
-		p2 /= 4;
+		p2 /= num_filled;
 		//get max distance from all players
 		float max_dist = 0;
 		for (int i = 0; i < builders.Length; ++i)
 		{ //loops through all players, even null ones
 			//if there are no alive players left, check distance to all ducks
 			//otherwise, we only check distance to alive ducks
-			if (num_in_game == 0 || builders[i].IsInGame())
+			if (builders[i] && (num_in_game == 0 || builders[i].IsInGame()))
 				max_dist = Mathf.Max(Vector3.Magnitude(builders[i].transform.position - (num_in_game == 0 ? p2 : p)), max_dist);
 		}
 

@@ -123,6 +123,16 @@ public class RuleTests : SceneTest
 	}
 
 	[Fact]
+	public void CameraFramesFewerThanFourDucks()
+	{
+		// Three ducks in the inspector's list; a pad in and nobody joined, so the camera centres on all three.
+		Find("game").GetComponent<GameFlow>().ducks = Scene.ducks.Take(3).ToArray();
+		Run(1, "plug1");
+		Run(900);
+		Assert.Equal(-2, Camera.main.transform.position.x, 1);
+	}
+
+	[Fact]
 	public void AirStaysBetweenEmptyAndFull()
 	{
 		Run(60);

@@ -96,7 +96,14 @@ namespace UnityEngine
 
 	public class Component : Object
 	{
-		public GameObject gameObject { get; internal set; }
+		GameObject owner;
+
+		// Asking a destroyed component for its object throws, as in the engine.
+		public GameObject gameObject
+		{
+			get { return destroyed ? throw new InvalidOperationException(GetType().Name + " has been destroyed") : owner; }
+			internal set { owner = value; }
+		}
 		public Transform transform => gameObject.transform;
 
 		public T GetComponent<T>()

@@ -9,9 +9,9 @@ public class BreathBar : MonoBehaviour
 	private void Start()
 	{
 		// Needs a BuilderController on the parent object and a child named "bar".
-		builder = ((GameObject)transform.parent.gameObject).GetComponent<BuilderController>();
+		builder = transform.parent.gameObject.GetComponent<BuilderController>();
 		canvas = GetComponent<Canvas>();
-		meter = ((GameObject)transform.Find("bar").gameObject).GetComponent<RectTransform>();
+		meter = transform.Find("bar").gameObject.GetComponent<RectTransform>();
 	}
 
 	private void Update()

@@ -29,7 +29,7 @@ public class WaveSpawner : MonoBehaviour {
 		if (Time.time - last_spawn_time > time_between_waves)
 		{
 			last_spawn_time = Time.time;
-			GameObject g = (GameObject)Instantiate(wave_prefab, transform.parent);
+			GameObject g = Instantiate(wave_prefab, transform.parent);
 			g.transform.position = transform.position;
 			WaveDriver w = g.GetComponent<WaveDriver>();
 			w.SetStrength(wave_strength);

@@ -18,15 +18,15 @@ public class BreathBar : MonoBehaviour
 	{
 		// The meter shows only while air is strictly between 0 and 1, and its width equals that
 		// value.
-		float tmp = builder.GetAirLeft();
+		float air = builder.GetAirLeft();
 
 		// enable or disable
-		canvas.enabled = tmp < 1 && tmp > 0;
+		canvas.enabled = air < 1 && air > 0;
 
 		// make sure it's enabled
 		if (canvas.enabled) {
 			// set "progress" on meter
-			meter.sizeDelta = new Vector2(tmp, meter.sizeDelta.y);
+			meter.sizeDelta = new Vector2(air, meter.sizeDelta.y);
 		}
 	}
 }

@@ -314,10 +314,10 @@ public class BuilderController : MonoBehaviour
 				stick_to = stick_to_rb.transform;
 				stick_to_pos = stick_to.position;
 				Vector3 hitpoint = GetClosestPoint(closest, (hands[0].transform.position + hands[1].transform.position) * 0.5f);
-				Vector3 hitnormal = GetClosestPoint(dragging, hitpoint);
-				// Target moves the dragged body by 1.1 times the gap between the two surfaces, so
-				// it ends slightly overlapping the other.
-				stick_from_dst = stick_from_pos + (hitnormal - hitpoint) * 1.1f;
+				Vector3 dragpoint = GetClosestPoint(dragging, hitpoint);
+				// The dragged body moves 1.1 times the gap between the two surfaces, so it ends
+				// slightly overlapping the other.
+				stick_from_dst = stick_from_pos + (dragpoint - hitpoint) * 1.1f;
 				gluing_time = 0;
 				// Releasing the drag here stops dragging forces from fighting the glue animation.
 				dragging = null;
@@ -352,10 +352,10 @@ public class BuilderController : MonoBehaviour
 			gluing_time += Time.deltaTime * 2f;
 			float gp = Mathf.Min(gluing_time, 1f);
 			gp = Mathf.Pow(gp, 0.5f); // fast start, slow end
-			// Despite the name, up points from the target back to the start; adding it moves the
-			// body away from stick_from_dst.
-			Vector3 up = stick_from_pos - stick_from_dst;
-			stick_from.position = stick_from_pos + Vector3.Lerp(Vector3.zero, up, gp);
+			// stick_from_dst lies the gap away from the other thing, so the offset from it back to
+			// the start moves the body onto the other thing.
+			Vector3 offset = stick_from_pos - stick_from_dst;
+			stick_from.position = stick_from_pos + Vector3.Lerp(Vector3.zero, offset, gp);
 			stick_from_rb.velocity = Vector3.zero;
 			stick_from_rb.angularVelocity = Vector3.zero;
 

@@ -304,7 +304,7 @@ public class BuilderController : MonoBehaviour
 			}
 		} else if (closest) {
 			// Try to connect the two things together
-			bool connectable = !(dragging.attachedRigidbody.gameObject.layer == player_layer);
+			bool connectable = dragging.attachedRigidbody.gameObject.layer != player_layer;
 			if ((using_keyboard ? Input.GetKeyDown(KeyCode.E) : input.Action2.WasPressed) && connectable) {
 				things_constructed++;
 				stick_from_rb = dragging.attachedRigidbody;

@@ -370,7 +370,7 @@ public class GameFlow : MonoBehaviour
 		// The camera backs off along its starting view line, and its rotation never changes.
 		Vector3 cam_ang = initialcam_ang * -Vector3.forward;
 
-		Vector3 target_pos = ((num_in_game == 0 ? p2 : p)) + cam_ang * d;
+		Vector3 target_pos = (num_in_game == 0 ? p2 : p) + cam_ang * d;
 
 		// Per-frame lerp factor, about 0.0083 at 60 fps, so the easing depends on frame rate.
 		float speed = Time.deltaTime * 0.5f;

@@ -35,15 +35,12 @@ public class WaveDriver : MonoBehaviour {
 	}
 	void OnTriggerEnter(Collider other)
 	{
-		{
-			//only affect draggable objects and players - don't want to apply forces to floating objects, for example
-			if (other.gameObject.layer != draglayer && other.gameObject.layer != playerlayer)
-				return;
-			// Scaling the impulse by mass gives every body the same velocity change. A strength of
-			// 0.5 adds 0.5 units/s both leftward and upward.
-			Vector3 add = new Vector3(-1, 1, 0) * strength * other.attachedRigidbody.mass;
-			other.attachedRigidbody.AddForce(add, ForceMode.Impulse);
-
-		}
+		//only affect draggable objects and players - don't want to apply forces to floating objects, for example
+		if (other.gameObject.layer != draglayer && other.gameObject.layer != playerlayer)
+			return;
+		// Scaling the impulse by mass gives every body the same velocity change. A strength of
+		// 0.5 adds 0.5 units/s both leftward and upward.
+		Vector3 add = new Vector3(-1, 1, 0) * strength * other.attachedRigidbody.mass;
+		other.attachedRigidbody.AddForce(add, ForceMode.Impulse);
 	}
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// One test a job of shared/JOBS.md, through the scene that the start builds.
+// One test a job the game offers, through the scene that the start builds.
 public class JobTests : SceneTest
 {
 	[Fact]

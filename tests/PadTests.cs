@@ -5,7 +5,7 @@ using UnityEngine;
 using XInputDotNetPure;
 using Xunit;
 
-// Jobs 12 and 15 through the start, and the branches that the pads' hand-out rests on.
+// Pads and XInput through the start, and the branches that the pads' hand-out rests on.
 public class PadTests : SceneTest
 {
 	static bool Shown(int duck, string prompt) => Duck(duck).transform.Find("prompts").Find(prompt).gameObject.activeSelf;

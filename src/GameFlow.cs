@@ -350,7 +350,7 @@ public class GameFlow : MonoBehaviour
 		//get max distance from all players
 		float max_dist = 0;
 		for (int i = 0; i < builders.Length; ++i)
-		{ //loops through all players, even null ones
+		{ //loops through all players, skipping null ones
 			//if there are no alive players left, check distance to all ducks
 			//otherwise, we only check distance to alive ducks
 			if (builders[i] && (num_in_game == 0 || builders[i].IsInGame()))
